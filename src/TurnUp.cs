@@ -1,0 +1,24 @@
+using UnityEngine;
+using BehaviorDesigner.Runtime.Tasks;
+using BehaviorDesigner.Runtime;
+
+/// <summary>
+/// Starts the climb-out tween and succeeds at once.
+/// </summary>
+[TaskCategory("WarShip/AirCraft/Movement")]
+public class TurnUp : Action {
+
+    AirCraftController craft;
+
+    public override void OnAwake()
+    {
+        craft = gameObject.GetComponent<AirCraftController>();
+    }
+
+    public override TaskStatus OnUpdate()
+    {
+        craft.HeadUp();
+
+        return TaskStatus.Success;
+    }
+}
