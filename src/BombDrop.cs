@@ -40,9 +40,9 @@ public class BombDrop : MonoBehaviour, IFireLoad {
         isFiring = true;
         var i = Amount;
 
-        // The loop runs while i stays above -1, so Amount 5 drops 6 bombs, Frequency seconds
+        // The loop runs while i stays above 0, so Amount 5 drops 5 bombs, Frequency seconds
         // apart.
-        while (i > -1)
+        while (i > 0)
         {
             i--;
             var g = Instantiate<GameObject>(Bomb, transform.position, Quaternion.identity);

@@ -93,9 +93,9 @@ public class EnemyFireable : Fireable {
 
     private void FireCommand(Transform target) {
         Vector3 pos = target.CompareTag("Player") ? GetProjectedPosition(difficulty) : target.position;
-        // Aims at the cached projection whenever one exists, even for non-player targets; the
-        // target position is used only while no projection has been computed.
-        OnFireCommand(projectedPosition != Vector3.zero ? projectedPosition : target.position);
+        // Aims at pos, the player's projection or the target's own position; the target position
+        // is used while no projection has been computed.
+        OnFireCommand(pos != Vector3.zero ? pos : target.position);
     }
 
     /// <summary>

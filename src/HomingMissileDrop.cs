@@ -17,9 +17,10 @@ public class HomingMissileDrop : BombDrop
 
     protected override IEnumerator FireAway(Transform target)
     {
-        // isFiring is set here and not cleared in this override.
+        // isFiring is set while the missile is launched and cleared once it is away.
         isFiring = true;
         Attack(target);
+        isFiring = false;
         StartCoroutine(Reload());
         yield return null;
     }

@@ -1,0 +1,6 @@
+public enum BankDirection
+{
+    None,
+    Left,
+    Right
+}

@@ -1,0 +1,10 @@
+using System;
+using UnityEngine;
+
+public class Mission : MonoBehaviour
+{
+    [Serializable]
+    public class MissionData
+    {
+    }
+}

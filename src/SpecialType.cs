@@ -1,0 +1,8 @@
+public enum SpecialType
+{
+    Airstrike,
+    Repair,
+    Torpedo,
+    Missile,
+    Flamethrower
+}
