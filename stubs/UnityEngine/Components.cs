@@ -48,7 +48,9 @@ public class MonoBehaviour : Behaviour
 {
     // Runs the routine at once up to its first yield, as Unity does.
     public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
-    public void StopCoroutine(IEnumerator routine) => Engine.StopCoroutines(this, routine ?? (object)this); // null stops none
+
+    // A null routine stops none (passing this, which matches no coroutine).
+    public void StopCoroutine(IEnumerator routine) => Engine.StopCoroutines(this, routine ?? (object)this);
     public void StopCoroutine(Coroutine routine) => Engine.StopCoroutines(this, routine ?? (object)this);
     public void StopAllCoroutines() => Engine.StopCoroutines(this, null);
     public void Invoke(string methodName, float time) => Engine.AddTimer(this, methodName, time);
