@@ -205,6 +205,7 @@ public static class GameScene
         var muzzle = Child(barrel, "FirePosition", new Vector3(0, 0, 2));
         var gun = go.AddComponent<Gun>();
         gun.Barrel = barrel;
+        gun.PitchLimit = new Vector2(-12, 18);
         gun.FirePositions = new[] { muzzle.transform };
         gun.MuzzleFlashes = new[] { Child(muzzle, "MuzzleFlash", Vector3.zero).AddComponent<ParticleSystem>() };
         gun.RecoilObject = barrel;

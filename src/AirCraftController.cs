@@ -79,7 +79,7 @@ public class AirCraftController : MonoBehaviour {
         // After HeadUp the tween owns the rotation, so heading no longer steers the aircraft.
         if (!headingUp)
         {
-            Quaternion newRotation = Quaternion.FromToRotation(transform.forward, heading);
+            Quaternion newRotation = Quaternion.FromToRotation(transform.forward, heading) * transform.rotation;
 
             // Slerp at 0.1 toward the current rotation keeps most of the new rotation each step.
             transform.rotation = Quaternion.Slerp(newRotation, transform.rotation, 0.1f);

@@ -80,6 +80,7 @@ public class CharacterShip : MonoBehaviour
                 gunGO.transform.localEulerAngles = new Vector3(0, slot.YRotation[i], 0);
 
                 Gun gun = gunGO.GetComponent<Gun>();
+                gun.CanPitch = gun.Barrel != null;
                 if (i < slot.RotationLimit.Count)
                 {
                     gun.HasRotationLimit = true;

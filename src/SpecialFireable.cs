@@ -54,7 +54,7 @@ public class SpecialFireable : Fireable
                 var camft = Camera.main.transform.forward;
 
                 // Camera forward flattened onto the ground plane so torpedoes run level.
-                Vector3 planeFlat = new Vector3(camft.x, 0, camft.z);
+                Vector3 planeFlat = new Vector3(camft.x, 0, camft.z).normalized;
 
                 // Three torpedoes aim 750 units ahead, spread 50 units left and right of the
                 // centre shot.

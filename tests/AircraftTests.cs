@@ -23,9 +23,10 @@ public class AircraftTests : SceneTest
         return tree;
     }
 
-    static GameObject Craft()
+    static GameObject Craft(float yaw = 0)
     {
         var go = At("Craft", Vector3.zero).gameObject;
+        go.transform.rotation = Quaternion.Euler(0, yaw, 0);
         go.AddComponent<AirCraftController>();
         return go;
     }
@@ -74,6 +75,18 @@ public class AircraftTests : SceneTest
         Seconds(3);
         Assert.InRange(Vector3.Angle(f, a.transform.forward), 44.9f, 45.1f);
         Assert.True(a.transform.forward.y > 0.7f);
+    }
+
+    [Fact]
+    public void Aircraft_AtYaw90_HoldsYawWhenReleased_TurnsTowardTargetSide()
+    {
+        var a = Craft(90);
+        var tree = Tree(a, new ReleaseTurn());
+        Frames(50);
+        Assert.Equal(90, a.transform.eulerAngles.y, 1);
+        tree.RootTask = new TurnToTarget { Target = At("Target", a.transform.position + Quaternion.Euler(0, 130, 0) * Vector3.forward * 1000) };
+        Frames(100);
+        Assert.InRange(a.transform.eulerAngles.y, 110, 130);
     }
 
     [Fact]

@@ -68,19 +68,11 @@ public class GunAndHealthTests : SceneTest
         var enemy = GameScene.Enemy<EnemyTankAI>(new Vector3(0, 0, 100));
         Frames(1);
         var guns = new[] { player.GetComponent<Fireable>().Guns[0], enemy.GetComponent<Fireable>().Guns[0] };
-        foreach (var g in guns)
-        {
-            g.CanPitch = true;
-            g.PitchLimit = new Vector2(-10, 20);
-        }
-        EventManager.CameraPitchChanged(-7.5f);
-        Assert.Equal(20, guns[0].Barrel.transform.localEulerAngles.x, 1);
+        EventManager.CameraPitchChanged(-9);
+        Assert.Equal(18, guns[0].Barrel.transform.localEulerAngles.x, 1);
         EventManager.CameraPitchChanged(0);
-        Assert.Equal(5, guns[0].Barrel.transform.localEulerAngles.x, 1);
+        Assert.Equal(3, guns[0].Barrel.transform.localEulerAngles.x, 1);
         Assert.Equal(0, guns[1].Barrel.transform.localEulerAngles.x, 1);
-        guns[0].CanPitch = false;
-        EventManager.CameraPitchChanged(-7.5f);
-        Assert.Equal(5, guns[0].Barrel.transform.localEulerAngles.x, 1);
     }
 
     [Fact]

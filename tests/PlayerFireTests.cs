@@ -137,12 +137,13 @@ public class PlayerFireTests : SceneTest
     }
 
     [Fact]
-    public void Specials_TorpedoSpreadOfThreeAt1_5xMainDamage_MissileAt1x()
+    public void Specials_TorpedoSpreadOfThree750AheadOfPitchedCamera_At1_5xMainDamage_MissileAt1x()
     {
         var db = GameScene.Essentials();
         var missile = GameScene.Child(db.GetShip("PlayerShip").Prefab, "Missile", Vector3.zero).AddComponent<SpecialFireable>();
         missile.SpecialPowerType = SpecialType.Missile;
         GameScene.Player(Vector3.zero);
+        Camera.main.transform.rotation = Quaternion.Euler(15, 0, 0);
         Frames(1);
         Assert.Equal(20, EventManager.RequestSpecialDamage(SpecialType.Missile));
         Assert.Equal(100, EventManager.RequestSpecialDamage(SpecialType.Airstrike));
@@ -156,6 +157,10 @@ public class PlayerFireTests : SceneTest
         Assert.Equal(-10, xs[0], 0);
         Assert.Equal(0, xs[1], 1);
         Assert.Equal(10, xs[2], 0);
+        Seconds(3.9f);
+        Assert.Equal(3, Object.FindObjectsOfType<Projectile>().Length);
+        Seconds(0.2f);
+        Assert.Empty(Object.FindObjectsOfType<Projectile>());
     }
 
     [Fact]
