@@ -24,10 +24,6 @@ namespace BehaviorDesigner.Runtime
 
         public void SetVariable(string name, SharedVariable item)
         {
-            if (item != null)
-            {
-                item.Name = name;
-            }
             variables[name] = item;
         }
 

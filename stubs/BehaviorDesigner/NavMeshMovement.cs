@@ -8,7 +8,6 @@ namespace BehaviorDesigner.Runtime.Tasks.Movement
     {
         public SharedFloat speed = 10;
         public SharedFloat angularSpeed = 120;
-        public SharedFloat arriveDistance = 0.2f;
         public SharedBool stopOnTaskEnd = true;
 
         protected NavMeshAgent navMeshAgent;
@@ -59,7 +58,6 @@ namespace BehaviorDesigner.Runtime.Tasks.Movement
         {
             speed = 10;
             angularSpeed = 120;
-            arriveDistance = 0.2f;
             stopOnTaskEnd = true;
         }
     }

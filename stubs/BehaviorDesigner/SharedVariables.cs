@@ -6,11 +6,7 @@ namespace BehaviorDesigner.Runtime
 {
     public abstract class SharedVariable
     {
-        public string Name { get; set; }
-
         public abstract object GetValue();
-
-        public abstract void SetValue(object value);
     }
 
     public abstract class SharedVariable<T> : SharedVariable
@@ -20,11 +16,6 @@ namespace BehaviorDesigner.Runtime
         public override object GetValue()
         {
             return Value;
-        }
-
-        public override void SetValue(object value)
-        {
-            Value = value is T v ? v : default(T);
         }
     }
 

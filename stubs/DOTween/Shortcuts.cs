@@ -6,7 +6,7 @@ namespace DG.Tweening
     public static class DOVirtual
     {
         // Runs callback once delay seconds of game time have passed.
-        public static Tween DelayedCall(float delay, TweenCallback callback, bool ignoreTimeScale = true)
+        public static Tween DelayedCall(float delay, TweenCallback callback)
         {
             return TweenDriver.Add(new Tween(), null, delay, null).OnComplete(callback);
         }
@@ -28,44 +28,21 @@ namespace DG.Tweening
                 t => target.SetFloat(property, Mathf.Lerp(start, endValue, t)));
         }
 
-        // Fast: slerp of localRotation; FastBeyond360: Euler angles lerped as they are;
-        // the Add modes turn by endValue on top of the start.
-        public static Tweener DOLocalRotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
+        // FastBeyond360: the Euler angles are lerped as they are.
+        public static Tweener DOLocalRotate(this Transform target, Vector3 endValue, float duration, RotateMode mode)
         {
-            Vector3 startEuler = target.localEulerAngles;
-            Quaternion start = target.localRotation;
-            Quaternion end = Quaternion.Euler(endValue);
-            return TweenDriver.Add(new Tweener(), target, duration, t =>
-            {
-                switch (mode)
-                {
-                    case RotateMode.FastBeyond360:
-                        target.localEulerAngles = startEuler + (endValue - startEuler) * t;
-                        break;
-                    case RotateMode.LocalAxisAdd:
-                        target.localRotation = start * Quaternion.Euler(endValue * t);
-                        break;
-                    case RotateMode.WorldAxisAdd:
-                        target.localRotation = Quaternion.Euler(endValue * t) * start;
-                        break;
-                    default:
-                        target.localRotation = Quaternion.Slerp(start, end, t);
-                        break;
-                }
-            });
+            Vector3 start = target.localEulerAngles;
+            return TweenDriver.Add(new Tweener(), target, duration,
+                t => target.localEulerAngles = start + (endValue - start) * t);
         }
 
-        public static Tweener DOLocalMoveZ(this Transform target, float endValue, float duration, bool snapping = false)
+        public static Tweener DOLocalMoveZ(this Transform target, float endValue, float duration)
         {
             float start = target.localPosition.z;
             return TweenDriver.Add(new Tweener(), target, duration, t =>
             {
                 Vector3 p = target.localPosition;
                 p.z = Mathf.Lerp(start, endValue, t);
-                if (snapping)
-                {
-                    p.z = (float)System.Math.Round(p.z);
-                }
                 target.localPosition = p;
             });
         }

@@ -6,17 +6,13 @@ public class NavMeshAgent : Behaviour
 {
     public float speed = 3.5f;
     public float angularSpeed = 120f;
-    public float acceleration = 8f;
-    public float stoppingDistance;
-    public bool updateRotation = true;
     public bool isStopped;
     private Vector3 target;
 
     public Vector3 velocity { get; set; }
     public bool hasPath { get; private set; }
     public Vector3 destination { get => hasPath ? target : transform.position; set => SetDestination(value); }
-    public float remainingDistance => hasPath ? Vector3.Distance(transform.position, target) : 0f;
-    public Vector3 desiredVelocity => hasPath && !isStopped && remainingDistance > stoppingDistance
+    public Vector3 desiredVelocity => hasPath && !isStopped && target != transform.position
         ? (target - transform.position).normalized * speed
         : Vector3.zero;
     public void ResetPath() => (hasPath, velocity) = (false, Vector3.zero);
@@ -27,24 +23,17 @@ public class NavMeshAgent : Behaviour
         return true;
     }
 
-    public bool Warp(Vector3 newPosition)
-    {
-        transform.position = newPosition;
-        ResetPath();
-        return true;
-    }
-
-    // Up to speed * deltaTime a frame, stopping at stoppingDistance from the destination.
+    // Up to speed * deltaTime a frame, stopping at the destination.
     private void Update()
     {
         float dt = Time.deltaTime;
         Vector3 to = target - transform.position;
-        float step = hasPath && !isStopped ? Mathf.Min(speed * dt, Mathf.Max(0f, to.magnitude - stoppingDistance)) : 0f;
+        float step = hasPath && !isStopped ? Mathf.Min(speed * dt, to.magnitude) : 0f;
         Vector3 move = to.normalized * step;
         transform.position += move;
         velocity = dt > 0f ? move / dt : Vector3.zero;
         var flat = new Vector3(move.x, 0f, move.z);
-        if (updateRotation && flat.sqrMagnitude > 1e-10f)
+        if (flat.sqrMagnitude > 1e-10f)
         {
             transform.rotation = Quaternion.RotateTowards(transform.rotation, Quaternion.LookRotation(flat), angularSpeed * dt);
         }

@@ -24,15 +24,13 @@ public class Shader : Object
 
 public class Texture : Object
 {
-    [SerializeField] private int w, h;
-
-    public virtual int width { get => w; set => w = value; }
-    public virtual int height { get => h; set => h = value; }
 }
 
 public class Texture2D : Texture
 {
-    public Texture2D(int width, int height) => (this.width, this.height) = (width, height);
+    public Texture2D(int width, int height)
+    {
+    }
 }
 
 public class Sprite : Object
@@ -41,7 +39,7 @@ public class Sprite : Object
 
 public class Material : Object
 {
-    private readonly Dictionary<string, object> properties = new Dictionary<string, object> { ["_Color"] = Color.white, ["_MainTex"] = null };
+    private readonly Dictionary<string, object> properties = new Dictionary<string, object>();
 
     public Material(Shader shader) => this.shader = shader;
 
@@ -52,50 +50,34 @@ public class Material : Object
     }
 
     public Shader shader { get; set; }
-    public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
     public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
     private T Get<T>(string name) => properties.TryGetValue(name, out object v) && v is T t ? t : default;
-    public bool HasProperty(string name) => properties.ContainsKey(name);
     public void SetColor(string name, Color value) => properties[name] = value;
-    public Color GetColor(string name) => Get<Color>(name);
     public void SetFloat(string name, float value) => properties[name] = value;
     public float GetFloat(string name) => Get<float>(name);
     public void SetTexture(string name, Texture value) => properties[name] = value;
     public Texture GetTexture(string name) => Get<Texture>(name);
 }
 
-// material and materials give this renderer's own copies, made from the shared ones on first use.
+// material gives this renderer's own copy, made from the shared one on first use.
 public class Renderer : Component
 {
-    public bool enabled = true;
-    [SerializeField] private Material[] list = new Material[0];
-    private readonly HashSet<Material> own = new HashSet<Material>(ReferenceEqualityComparer.Instance);
+    [SerializeField] private Material shared;
+    private Material own;
 
-    public Material sharedMaterial { get => list.Length > 0 ? list[0] : null; set => list = new[] { value }; }
-    public Material[] sharedMaterials { get => (Material[])list.Clone(); set => list = (Material[])value.Clone(); }
-    public Material material { get => Own(0); set => own.Add(sharedMaterial = value); }
+    public Material sharedMaterial { get => shared; set => shared = value; }
 
-    public Material[] materials
+    public Material material
     {
         get
         {
-            for (int i = 0; i < list.Length; i++)
+            if (shared != null && shared != own)
             {
-                Own(i);
+                own = shared = new Material(shared) { name = shared.name + " (Instance)" };
             }
-            return sharedMaterials;
+            return shared;
         }
-        set => own.UnionWith(sharedMaterials = value);
-    }
-
-    private Material Own(int i)
-    {
-        if (i < list.Length && list[i] != null && !own.Contains(list[i]))
-        {
-            list[i] = new Material(list[i]) { name = list[i].name + " (Instance)" };
-            own.Add(list[i]);
-        }
-        return i < list.Length ? list[i] : null;
+        set => own = shared = value;
     }
 }
 
@@ -124,15 +106,13 @@ public class AudioSource : Behaviour
     public AudioClip clip;
     public bool loop;
     public float volume = 1f;
-    public float pitch = 1f;
     public readonly List<AudioClip> PlayedOneShots = new List<AudioClip>(); // stand-in only: every PlayOneShot clip
     private double playedAt = double.NaN; // NaN: not playing
 
     // A clip that does not loop ends after its length.
-    public bool isPlaying => clip != null && (loop ? !double.IsNaN(playedAt) : Time.now < playedAt + clip.length / Math.Abs(pitch));
+    public bool isPlaying => clip != null && (loop ? !double.IsNaN(playedAt) : Time.now < playedAt + clip.length);
     public void Play() => playedAt = Playable() && clip != null ? Time.now : double.NaN;
     public void Stop() => playedAt = double.NaN;
-    public void Pause() => playedAt = double.NaN;
 
     public void PlayOneShot(AudioClip clip, float volumeScale = 1f)
     {
@@ -159,10 +139,9 @@ public sealed class AudioClip : Object
     }
 
     public int samples { get; private set; }
-    public int channels { get; private set; }
     public int frequency { get; private set; }
     public float length => frequency > 0 ? samples / (float)frequency : 0f;
 
     public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
-        => new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency };
+        => new AudioClip { name = name, samples = lengthSamples, frequency = frequency };
 }

@@ -59,16 +59,3 @@ public class HelpURLAttribute : Attribute
 
     public string URL { get; }
 }
-
-// Not enforced: AddComponent adds only the component asked for.
-[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-public sealed class RequireComponent : Attribute
-{
-    public Type m_Type0;
-
-    public RequireComponent(Type requiredComponent) => m_Type0 = requiredComponent;
-}
-
-public sealed class DisallowMultipleComponent : Attribute
-{
-}

@@ -17,7 +17,6 @@ public class Component : Object
     public string tag { get => go.tag; set => go.tag = value; }
     public bool CompareTag(string tag) => go.CompareTag(tag);
     public T GetComponent<T>() => go.GetComponent<T>();
-    public Component GetComponent(Type type) => go.GetComponent(type);
     public T[] GetComponents<T>() => go.GetComponents<T>();
     public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
     public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
@@ -51,12 +50,8 @@ public class MonoBehaviour : Behaviour
 
     // A null routine stops none (passing this, which matches no coroutine).
     public void StopCoroutine(IEnumerator routine) => Engine.StopCoroutines(this, routine ?? (object)this);
-    public void StopCoroutine(Coroutine routine) => Engine.StopCoroutines(this, routine ?? (object)this);
-    public void StopAllCoroutines() => Engine.StopCoroutines(this, null);
     public void Invoke(string methodName, float time) => Engine.AddTimer(this, methodName, time);
-    public void CancelInvoke() => Engine.CancelTimers(this, null);
     public void CancelInvoke(string methodName) => Engine.CancelTimers(this, methodName);
-    public bool IsInvoking(string methodName) => Engine.IsInvoking(this, methodName);
 }
 
 public class YieldInstruction

@@ -18,8 +18,8 @@ public static partial class Engine
     private static readonly List<Timer> timers = new List<Timer>();
     private static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 
-    // An Invoke call (Method) or a delayed Destroy (Target).
-    private sealed record Timer(MonoBehaviour Owner, string Method, Object Target, double Due)
+    // An Invoke call.
+    private sealed record Timer(MonoBehaviour Owner, string Method, double Due)
     {
         public bool Cancelled;
     }
@@ -29,7 +29,7 @@ public static partial class Engine
     public static void RunFrame(float deltaTime = 0.02f)
     {
         objects.RemoveAll(g => g.destroyed);
-        Time.deltaTime = deltaTime * Time.timeScale;
+        Time.deltaTime = deltaTime;
         Time.now += Time.deltaTime;
         Time.frameCount++;
         for (int pass = 0; pass < 100 && LiveComponents().Exists(c => !c.started && c.running); pass++)
@@ -288,32 +288,19 @@ public static partial class Engine
         coroutines.RemoveAll(co => co.done);
     }
 
-    // which: null for all of owner's, else the Coroutine or the IEnumerator it was started with.
+    // which: null for all of owner's, else the IEnumerator it was started with.
     internal static void StopCoroutines(MonoBehaviour owner, object which)
     {
         foreach (Coroutine co in coroutines.FindAll(co => ReferenceEquals(co.owner, owner)))
         {
-            co.done |= which == null || ReferenceEquals(which, co) || ReferenceEquals(which, co.root);
+            co.done |= which == null || ReferenceEquals(which, co.root);
         }
     }
 
-    internal static void AddTimer(MonoBehaviour owner, string method, float delay) => timers.Add(new Timer(owner, method, null, Time.now + delay));
+    internal static void AddTimer(MonoBehaviour owner, string method, float delay) => timers.Add(new Timer(owner, method, Time.now + delay));
     internal static void CancelTimers(MonoBehaviour owner, string method) => timers.ForEach(t => t.Cancelled |= Matches(t, owner, method));
-    internal static bool IsInvoking(MonoBehaviour owner, string method) => timers.Exists(t => Matches(t, owner, method));
     private static bool Matches(Timer t, MonoBehaviour owner, string method)
         => !t.Cancelled && ReferenceEquals(t.Owner, owner) && (method == null || t.Method == method);
-
-    internal static void DestroyLater(Object obj, float delay)
-    {
-        if (delay > 0f)
-        {
-            timers.Add(new Timer(null, null, obj, Time.now + delay));
-        }
-        else
-        {
-            DestroyObject(obj);
-        }
-    }
 
     private static void RunTimers()
     {
@@ -325,11 +312,7 @@ public static partial class Engine
             {
                 continue;
             }
-            if (t.Target is not null)
-            {
-                DestroyObject(t.Target);
-            }
-            else if (FindMethod(t.Owner.GetType(), t.Method) == null)
+            if (FindMethod(t.Owner.GetType(), t.Method) == null)
             {
                 Debug.LogError("Trying to Invoke method: " + t.Owner.GetType().Name + "." + t.Method + " couldn't be called.");
             }

@@ -9,8 +9,6 @@ public delegate void UnityAction();
 
 public delegate void UnityAction<T0>(T0 arg0);
 
-public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
-
 [Serializable]
 public abstract class UnityEventBase
 {
@@ -19,7 +17,6 @@ public abstract class UnityEventBase
     protected void Add(Delegate call) => listeners.Add(call);
     protected void Remove(Delegate call) => listeners.RemoveAll(d => d.Equals(call));
     protected Delegate[] Snapshot() => listeners.ToArray();
-    public void RemoveAllListeners() => listeners.Clear();
 }
 
 [Serializable]
@@ -48,21 +45,6 @@ public class UnityEvent<T0> : UnityEventBase
         foreach (Delegate d in Snapshot())
         {
             ((UnityAction<T0>)d)(arg0);
-        }
-    }
-}
-
-[Serializable]
-public class UnityEvent<T0, T1> : UnityEventBase
-{
-    public void AddListener(UnityAction<T0, T1> call) => Add(call);
-    public void RemoveListener(UnityAction<T0, T1> call) => Remove(call);
-
-    public void Invoke(T0 arg0, T1 arg1)
-    {
-        foreach (Delegate d in Snapshot())
-        {
-            ((UnityAction<T0, T1>)d)(arg0, arg1);
         }
     }
 }

@@ -28,7 +28,6 @@ public sealed class GameObject : Object
     }
 
     public Transform transform { get; }
-    public GameObject gameObject => this;
     public string tag { get; set; } = "Untagged";
     public int layer { get; set; }
     public bool activeSelf => activeFlag;
@@ -105,5 +104,4 @@ public sealed class GameObject : Object
 
     public static GameObject Find(string name) => Engine.LiveObjects().Find(g => g.name == name);
     public static GameObject FindGameObjectWithTag(string tag) => Engine.LiveObjects().Find(g => g.tag == tag);
-    public static GameObject[] FindGameObjectsWithTag(string tag) => Engine.LiveObjects().FindAll(g => g.tag == tag).ToArray();
 }

@@ -14,7 +14,6 @@ public class Object
     internal bool dying;     // Destroy is sending its messages
 
     public virtual string name { get; set; } = "";
-    public int GetInstanceID() => id;
     private static bool IsNull(Object o) => o is null || o.destroyed;
     public static implicit operator bool(Object o) => !IsNull(o);
     public static bool operator ==(Object a, Object b) => IsNull(a) || IsNull(b) ? IsNull(a) && IsNull(b) : ReferenceEquals(a, b);
@@ -36,8 +35,6 @@ public class Object
 
     // Immediate: OnDisable and OnDestroy run now, not at the end of the frame as in Unity.
     public static void Destroy(Object obj) => Engine.DestroyObject(obj);
-    public static void Destroy(Object obj, float t) => Engine.DestroyLater(obj, t);
-    public static void DestroyImmediate(Object obj) => Engine.DestroyObject(obj);
     public static void DontDestroyOnLoad(Object target) { } // scenes hold no content
     public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>() is { Length: > 0 } all ? all[0] : null;
 

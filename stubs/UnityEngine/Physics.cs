@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): rays against sphere and box colliders, and Camera. No
+// Stand-in for the Unity engine (UnityEngine): rays against sphere colliders, and Camera. No
 // physics engine: nothing moves or collides by itself.
 namespace UnityEngine;
 
@@ -16,7 +16,6 @@ public struct Ray
 public struct RaycastHit
 {
     public Vector3 point { get; set; }
-    public Vector3 normal { get; set; }
     public float distance { get; set; }
     public Collider collider { get; internal set; }
     public Transform transform => collider != null ? collider.transform : null;
@@ -28,11 +27,7 @@ public class Collider : Component
     public bool isTrigger;
 
     // Distance along the ray to the surface, or -1; a ray starting inside does not hit, as in Unity.
-    internal virtual float Hit(Ray ray, out Vector3 normal)
-    {
-        normal = Vector3.zero;
-        return -1f;
-    }
+    internal virtual float Hit(Ray ray) => -1f;
 }
 
 public class SphereCollider : Collider
@@ -40,49 +35,18 @@ public class SphereCollider : Collider
     public float radius = 0.5f;
     public Vector3 center;
 
-    internal override float Hit(Ray ray, out Vector3 normal)
+    internal override float Hit(Ray ray)
     {
         Vector3 c = transform.TransformPoint(center), s = transform.lossyScale, oc = ray.origin - c;
         float r = radius * Mathf.Max(Mathf.Abs(s.x), Mathf.Max(Mathf.Abs(s.y), Mathf.Abs(s.z)));
         float b = Vector3.Dot(oc, ray.direction), k = oc.sqrMagnitude - r * r;
-        float d = k > 0f && b * b >= k ? -b - Mathf.Sqrt(b * b - k) : -1f;
-        normal = (ray.GetPoint(d) - c).normalized;
-        return d;
-    }
-}
-
-public class BoxCollider : Collider
-{
-    public Vector3 size = Vector3.one;
-    public Vector3 center;
-
-    // Slab test in the box's own space, stepping a local vector d per world unit along the ray; a zero
-    // d[i] gives infinities that keep or reject the slab as needed.
-    internal override float Hit(Ray ray, out Vector3 normal)
-    {
-        Vector3 o = transform.InverseTransformPoint(ray.origin) - center;
-        Vector3 d = transform.InverseTransformPoint(ray.origin + ray.direction) - center - o;
-        float near = float.NegativeInfinity, far = float.PositiveInfinity;
-        int axis = 0;
-        for (int i = 0; i < 3; i++)
-        {
-            float half = Mathf.Abs(size[i]) * 0.5f, t1 = (-half - o[i]) / d[i], t2 = (half - o[i]) / d[i];
-            if (Mathf.Min(t1, t2) > near)
-            {
-                near = Mathf.Min(t1, t2);
-                axis = i;
-            }
-            far = Mathf.Min(far, Mathf.Max(t1, t2));
-        }
-        normal = transform.TransformDirection(new Vector3(axis == 0 ? 1f : 0f, axis == 1 ? 1f : 0f, axis == 2 ? 1f : 0f) * -Mathf.Sign(d[axis]));
-        return near >= 0f && near <= far ? near : -1f;
+        return k > 0f && b * b >= k ? -b - Mathf.Sqrt(b * b - k) : -1f;
     }
 }
 
 public static class Physics
 {
     public const int DefaultRaycastLayers = ~(1 << 2); // all but "Ignore Raycast"
-    public const int AllLayers = -1;
 
     // Nearest hit on an enabled collider (triggers too) of an active scene object in layerMask.
     public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
@@ -92,10 +56,10 @@ public static class Physics
         {
             foreach (Collider col in go.GetComponents<Collider>())
             {
-                float d = col.Hit(ray, out Vector3 normal);
+                float d = col.Hit(ray);
                 if (col.enabled && d >= 0f && d <= maxDistance && (hitInfo.collider == null || d < hitInfo.distance))
                 {
-                    hitInfo = new RaycastHit { point = ray.GetPoint(d), normal = normal, distance = d, collider = col };
+                    hitInfo = new RaycastHit { point = ray.GetPoint(d), distance = d, collider = col };
                 }
             }
         }
@@ -117,7 +81,6 @@ public class Camera : Behaviour
 {
     public float fieldOfView = 60f;
     public float nearClipPlane = 0.3f;
-    public float farClipPlane = 1000f;
 
     public float aspect => (float)Screen.width / Screen.height;
     private float TanHalfFov => Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
@@ -130,11 +93,5 @@ public class Camera : Behaviour
     {
         var local = new Vector3((position.x / Screen.width * 2f - 1f) * TanHalfFov * aspect, (position.y / Screen.height * 2f - 1f) * TanHalfFov, 1f);
         return new Ray(transform.position + transform.rotation * (local * nearClipPlane), transform.rotation * local);
-    }
-
-    public Vector3 WorldToScreenPoint(Vector3 position)
-    {
-        Vector3 p = Quaternion.Inverse(transform.rotation) * (position - transform.position);
-        return new Vector3((p.x / (p.z * TanHalfFov * aspect) + 1f) * 0.5f * Screen.width, (p.y / (p.z * TanHalfFov) + 1f) * 0.5f * Screen.height, p.z);
     }
 }

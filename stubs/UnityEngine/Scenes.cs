@@ -16,7 +16,6 @@ public struct Scene
 
     public string name => sceneName ?? "";
     public bool isLoaded => sceneName != null;
-    public bool IsValid() => sceneName != null;
 }
 
 public static class SceneManager
@@ -26,7 +25,6 @@ public static class SceneManager
     public static int sceneCount => scenes.Count;
     public static Scene GetSceneAt(int index) => scenes[index];
     public static Scene GetActiveScene() => scenes.Count > 0 ? scenes[0] : default;
-    public static Scene GetSceneByName(string name) => scenes.Find(s => s.name == name);
     public static void LoadScene(string sceneName) => LoadScene(sceneName, LoadSceneMode.Single);
 
     // Single replaces the loaded list, Additive appends; no objects are destroyed.

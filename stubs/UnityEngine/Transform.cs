@@ -51,9 +51,7 @@ public class Transform : Component, IEnumerable
 
     public Transform root => parentTransform is null ? this : parentTransform.root;
 
-    public Transform GetChild(int index) => children[index];
     public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
-    public void SetParent(Transform parent) => SetParent(parent, true);
 
     public void SetParent(Transform parent, bool worldPositionStays)
     {
@@ -100,7 +98,6 @@ public class Transform : Component, IEnumerable
         => rotation = relativeTo == Space.Self ? rotation * Quaternion.Euler(eulers) : Quaternion.Euler(eulers) * rotation;
 
     public void Rotate(float xAngle, float yAngle, float zAngle, Space relativeTo = Space.Self) => Rotate(new Vector3(xAngle, yAngle, zAngle), relativeTo);
-    public void LookAt(Transform target) => LookAt(target.position);
     public void LookAt(Vector3 worldPosition, Vector3 worldUp = default)
         => rotation = worldPosition == position
             ? rotation
