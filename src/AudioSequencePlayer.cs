@@ -14,9 +14,10 @@ public class AudioSequencePlayer : MonoBehaviour {
     public List<AudioData> PlayList;
     public bool PlayOnAwake = true;
     private int PlayIndex = 0;
+    private Coroutine timer;
 
     // Use this for initialization
-    void Awake ()
+    void OnEnable ()
     {
         source = GetComponent<AudioSource>();
         // With PlayOnAwake the list restarts from the first entry each time LoadInScenes reports
@@ -30,6 +31,9 @@ public class AudioSequencePlayer : MonoBehaviour {
 
     void FadeOut()
     {
+        // The pending timer is stopped, so no next entry plays at full volume after the fade.
+        if (timer != null)
+            StopCoroutine(timer);
         source.DOFade(0, 0.5f);
     }
 
@@ -51,19 +55,20 @@ public class AudioSequencePlayer : MonoBehaviour {
         AudioData d = PlayList[PlayIndex];
         source.clip = d.Clip;
 
-        // Play expects PlayIndex to be inside PlayList; Next increments it without a bound check.
-        StopCoroutine(CheckTime());
+        // The timer of the entry before is stopped, so it can not call Next again.
+        if (timer != null)
+            StopCoroutine(timer);
 
         // A negative EndFrame means wait the full clip length; otherwise EndFrame is a wait in
         // seconds, not frames.
         if (!d.Loop && d.EndFrame < 0)
         {
-            StartCoroutine(CheckTime());
+            timer = StartCoroutine(CheckTime());
         }
         else if (!d.Loop)
         {
 
-            StartCoroutine(CheckTime(d.EndFrame));
+            timer = StartCoroutine(CheckTime(d.EndFrame));
         }
         else
         {
@@ -92,7 +97,9 @@ public class AudioSequencePlayer : MonoBehaviour {
     private void Next()
     {
         PlayIndex++;
-        Play();
+        // The sequence ends after its last entry.
+        if (PlayIndex < PlayList.Count)
+            Play();
     }
 
 

@@ -57,7 +57,9 @@ public class EnemyFireable : Fireable {
     }
 
     private void OnDisable() {
-        BehaviorAgent.OnShipAttack -= FireCommand;
+        if(BehaviorAgent != null) {
+            BehaviorAgent.OnShipAttack -= FireCommand;
+        }
         // Must match the switch in OnEnable so the handler is removed under the same difficulties
         // it was added under.
         switch(difficulty) {

@@ -47,6 +47,10 @@ public class FlamethrowerFire : MonoBehaviour {
 
     private void OnEnable() {
         EventManager.OnSpecialUsed += OnSpecialUsed;
+        //Deactivating ended the flame's coroutine, so a flame still burning starts again
+        if(flameActive) {
+            StartCoroutine(StartFlamethrower());
+        }
     }
 
     private void OnDisable() {

@@ -25,8 +25,16 @@ public class GroundFireable : Fireable {
         detection.FireOnEnemy.AddListener(AutomaticFireOnTarget);
     }
 
+    private void OnEnable() {
+        // Start adds the listener the first time; a later enable adds back what OnDisable removed.
+        var detection = GetComponentInChildren<EnemyDetection>(true);
+        if(detection != null) {
+            detection.FireOnEnemy.AddListener(AutomaticFireOnTarget);
+        }
+    }
+
     private void OnDisable() {
-        var detection = GetComponentInChildren<EnemyDetection>();
+        var detection = GetComponentInChildren<EnemyDetection>(true);
         detection.FireOnEnemy.RemoveListener(AutomaticFireOnTarget);
     }
 
@@ -38,7 +46,7 @@ public class GroundFireable : Fireable {
     }
 
     protected override void OnFireCommand(Vector3 targetPosition, Transform target = null, bool noSpread = false) {
-        base.OnFireCommand(targetPosition, target);
+        base.OnFireCommand(targetPosition, target, noSpread);
 
         float yAngle = Quaternion.LookRotation(targetPosition - transform.position).eulerAngles.y;
 

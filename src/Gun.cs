@@ -69,11 +69,13 @@ public class Gun : MonoBehaviour {
     }
 
     void OnEnable() {
-        //Get camera pitch event
-        EventManager.OnCameraPitchChanged += EventManager_OnCameraPitchChanged;
-        EventManager.OnTargetChanged += EventManager_OnTargetChanged;
-        if(CanLock) {
-            EventManager.OnTargetLocked += EventManager_OnTargetLocked;
+        //Get camera pitch event, unless Start already found this an enemy gun
+        if(isPlayer || !parent) {
+            EventManager.OnCameraPitchChanged += EventManager_OnCameraPitchChanged;
+            EventManager.OnTargetChanged += EventManager_OnTargetChanged;
+            if(CanLock) {
+                EventManager.OnTargetLocked += EventManager_OnTargetLocked;
+            }
         }
         //Pitching can only be true if the game is barrelled
         if(Barrel == null) {
@@ -82,8 +84,8 @@ public class Gun : MonoBehaviour {
     }
 
     void OnDisable() {
-        // Enemy guns already dropped these subscriptions in Start, so only player guns remove them
-        // here.
+        // Enemy guns dropped these subscriptions in Start and do not take them again in OnEnable,
+        // so only player guns remove them here.
         if(isPlayer) {
             EventManager.OnCameraPitchChanged -= EventManager_OnCameraPitchChanged;
             EventManager.OnTargetChanged -= EventManager_OnTargetChanged;
@@ -215,15 +217,13 @@ public class Gun : MonoBehaviour {
     /// </summary>
     /// <param name="limit">Limit.</param>
     public void SetRotationLimit(Vector2 limit) {
-        // Start y must be bidirectional, -0.01f != 0f also. It would make on y=0
-        // this must check
         startY = transform.localEulerAngles.y;
 
-        // A start angle near zero is treated as 360 so that a negative lower limit wraps, e.g.
-        // limit -30 gives 330, and the arc becomes inverted.
-        float xLimit = startY > -0.01f && startY < 0.01f ? 360 + limit.x : startY + limit.x;
+        // Both limits wrap into 0..360, so an arc across 0/360 becomes inverted, e.g. start 10
+        // with limits -30 and 30 gives 340 and 40.
+        float xLimit = (startY + limit.x + 360) % 360;
 
-        RotationLimit = new Vector2(xLimit, startY + limit.y);
+        RotationLimit = new Vector2(xLimit, (startY + limit.y) % 360);
         inverted = RotationLimit.x > RotationLimit.y;
 
         if(DoDebug) {
@@ -253,8 +253,8 @@ public class Gun : MonoBehaviour {
                     if(desiredY > RotationLimit.x) {
                         this.desiredY = Mathf.Clamp(desiredY, RotationLimit.x, 360);
                         // Attacking is allowed only strictly inside the arc; a clamped value
-                        // sitting on the edge blocks firing.
-                        canAttackAngle = this.desiredY > RotationLimit.x && this.desiredY < 360;
+                        // sitting on the edge blocks firing. 360 is the arc's middle, yaw 0.
+                        canAttackAngle = this.desiredY > RotationLimit.x && this.desiredY <= 360;
                     } else {
                         this.desiredY = Mathf.Clamp(desiredY, 0, RotationLimit.y);
                         canAttackAngle = this.desiredY > 0 && this.desiredY < RotationLimit.y;

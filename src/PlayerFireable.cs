@@ -11,10 +11,18 @@ public class PlayerFireable : Fireable
     private Transform curTarget;
     private Vector2 screenPos = Vector2.zero;
     private DifficultyType difficulty;
+    private bool started;
 
     private void OnEnable()
     {
         EventManager.OnPickup += EventManager_OnPickup;
+        // Start subscribes the first time; a later enable subscribes again what OnDisable removed.
+        if (started && Controllable)
+        {
+            EventManager.OnTargetChanged += EventManager_OnTargetChanged;
+            EventManager.OnFireInput += FireCommand;
+            EventManager.OnCameraYawChanged += EventManager_OnCameraYawChanged;
+        }
     }
 
     protected override void Start()
@@ -52,6 +60,7 @@ public class PlayerFireable : Fireable
 
         // Read once in Start, so a difficulty change mid-scene does not affect lead aiming.
         difficulty = (DifficultyType)Singleton<LoadInScenes>.Instance.Difficulty;
+        started = true;
     }
 
     private void OnDisable()

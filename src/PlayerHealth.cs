@@ -50,7 +50,7 @@ public class PlayerHealth : DestroyFxHealth
 
         foreach (var rend in renderers)
         {
-            if(rend != null && rend.material != null)
+            if(rend != null && rend.sharedMaterial != null)
             {
                 // Writes to sharedMaterial, so every renderer using that material shows the effect
                 // too. _time goes from 3 down to -100 over 9 seconds.

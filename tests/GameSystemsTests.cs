@@ -57,6 +57,12 @@ public class GameSystemsTests : SceneTest
         for (int run = 0; run < 2; run++)
         {
             Singleton<LoadInScenes>.Instance.LoadMission(1, 1, 0);
+            if (run == 1)
+            {
+                // Loaded again while the first entry's timer runs: that timer must not advance.
+                Seconds(1);
+                Singleton<LoadInScenes>.Instance.LoadMission(1, 1, 0);
+            }
             Assert.True(src.clip == c[0] && src.isPlaying && src.volume == 1);
             Seconds(1.9f);
             Assert.Same(c[0], src.clip);
@@ -223,19 +229,41 @@ public class GameSystemsTests : SceneTest
         var agent = enemy.GetComponent<NavMeshAgent>();
         Frames(2);
         var first = agent.destination;
-        Assert.Equal(new Vector3(50, 0, 30), first);
+        Assert.True(first == new Vector3(20, 0, 0));
         Frames(5);
         Assert.Equal(first, agent.destination);
         enemy.GetComponent<Health>().TakeDamage(1);
         Frames(1);
         Assert.NotEqual(first, agent.destination);
         var seen = new HashSet<Vector3>();
-        for (int i = 0; i < 1500; i++)
+        for (int i = 0; i < 2500; i++)
         {
             Frames(1);
             seen.Add(agent.destination);
             Assert.Equal(30, Vector3.Distance(agent.destination, target.transform.position), 3);
         }
         Assert.True(seen.Count > 5);
+    }
+
+    [Fact]
+    public void CircleAttack_OnInterval_WithoutHealth_MovesOnlyOnIntervalWhileTargetMoves()
+    {
+        Random.InitState(1);
+        var target = new GameObject();
+        var agent = new GameObject();
+        agent.transform.position = new Vector3(0, 0, 100);
+        ((CircleAttack)GameScene.TankTree(agent, target).RootTask).CircleOnInterval = true;
+        var nav = agent.GetComponent<NavMeshAgent>();
+        var destinations = new List<Vector3>();
+        for (int i = 0; i < 900; i++)
+        {
+            target.transform.position += new Vector3(0.2f, 0, 0);
+            Frames(1);
+            if (destinations.Count == 0 || destinations[^1] != nav.destination)
+            {
+                destinations.Add(nav.destination);
+            }
+        }
+        Assert.Equal(4, destinations.Count);
     }
 }

@@ -46,6 +46,8 @@ public class GunAndHealthTests : SceneTest
     [InlineData(0, 350, 350, true)]
     [InlineData(0, 20, 20, true)]
     [InlineData(0, 180, 0, false)]
+    [InlineData(10, 355, 355, true)]
+    [InlineData(350, 10, 10, true)]
     public void Gun_TurnsWithinRotationLimit_OutsideReturnsToStartAndHoldsFire(float startY, float angle, float endY, bool canFire)
     {
         var gun = MakeGun(startY);
@@ -72,6 +74,10 @@ public class GunAndHealthTests : SceneTest
         Assert.Equal(18, guns[0].Barrel.transform.localEulerAngles.x, 1);
         EventManager.CameraPitchChanged(0);
         Assert.Equal(3, guns[0].Barrel.transform.localEulerAngles.x, 1);
+        Assert.Equal(0, guns[1].Barrel.transform.localEulerAngles.x, 1);
+        guns[1].gameObject.SetActive(false);
+        guns[1].gameObject.SetActive(true);
+        EventManager.CameraPitchChanged(-9);
         Assert.Equal(0, guns[1].Barrel.transform.localEulerAngles.x, 1);
     }
 

@@ -18,7 +18,7 @@ public class PlayerFireTests : SceneTest
     public void FireInput_ShootsTargetAndRaisesGunsFiredWithFireRate()
     {
         GameScene.Essentials();
-        GameScene.Player(Vector3.zero);
+        var player = GameScene.Player(Vector3.zero);
         var enemy = GameScene.Enemy<EnemyTankAI>(new Vector3(0, 0, 300));
         Frames(2);
         float rate = 0;
@@ -28,6 +28,12 @@ public class PlayerFireTests : SceneTest
         Assert.Equal(0.5f, rate);
         Seconds(2.5f);
         Assert.Equal(80, enemy.GetComponent<Health>().CurrentHealth);
+        var main = player.GetComponent<PlayerFireable>();
+        main.enabled = false;
+        main.enabled = true;
+        EventManager.FireInput();
+        Seconds(2.5f);
+        Assert.Equal(60, enemy.GetComponent<Health>().CurrentHealth);
     }
 
     [Theory]
@@ -134,6 +140,10 @@ public class PlayerFireTests : SceneTest
         enemy.transform.position = new Vector3(0, 0, 90);
         Seconds(1);
         Assert.Equal(70, enemy.CurrentHealth);
+        turret.gameObject.SetActive(false);
+        turret.gameObject.SetActive(true);
+        Seconds(1);
+        Assert.Equal(40, enemy.CurrentHealth);
     }
 
     [Fact]

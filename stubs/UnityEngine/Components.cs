@@ -48,8 +48,7 @@ public class MonoBehaviour : Behaviour
     // Runs the routine at once up to its first yield, as Unity does.
     public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
 
-    // A null routine stops none (passing this, which matches no coroutine).
-    public void StopCoroutine(IEnumerator routine) => Engine.StopCoroutines(this, routine ?? (object)this);
+    public void StopCoroutine(Coroutine routine) => routine.done = true;
     public void Invoke(string methodName, float time) => Engine.AddTimer(this, methodName, time);
     public void CancelInvoke(string methodName) => Engine.CancelTimers(this, methodName);
 }
@@ -68,7 +67,6 @@ public sealed class WaitForSeconds : YieldInstruction
 public sealed class Coroutine : YieldInstruction
 {
     internal MonoBehaviour owner;
-    internal IEnumerator root;
     internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>(); // nested IEnumerators on top
     internal bool done;
     internal int yieldFrame;  // frame of the last yield: resumes in a later frame

@@ -156,7 +156,7 @@ public static partial class Engine
         }
         if (!live && c is MonoBehaviour mb)
         {
-            StopCoroutines(mb, null); // an inactive object's coroutines end
+            StopCoroutines(mb); // an inactive object's coroutines end
         }
     }
 
@@ -214,7 +214,7 @@ public static partial class Engine
         }
         if (c is MonoBehaviour mb)
         {
-            StopCoroutines(mb, null);
+            StopCoroutines(mb);
             CancelTimers(mb, null);
         }
     }
@@ -227,7 +227,7 @@ public static partial class Engine
             Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
             return null;
         }
-        var co = new Coroutine { owner = owner, root = routine };
+        var co = new Coroutine { owner = owner };
         co.stack.Push(routine);
         coroutines.Add(co);
         Step(co);
@@ -288,12 +288,11 @@ public static partial class Engine
         coroutines.RemoveAll(co => co.done);
     }
 
-    // which: null for all of owner's, else the IEnumerator it was started with.
-    internal static void StopCoroutines(MonoBehaviour owner, object which)
+    internal static void StopCoroutines(MonoBehaviour owner)
     {
         foreach (Coroutine co in coroutines.FindAll(co => ReferenceEquals(co.owner, owner)))
         {
-            co.done |= which == null || ReferenceEquals(which, co.root);
+            co.done = true;
         }
     }
 

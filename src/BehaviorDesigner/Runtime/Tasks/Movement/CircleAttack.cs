@@ -78,7 +78,10 @@ namespace BehaviorDesigner.Runtime.Tasks.Movement
             if (objectHealth == null)
             {
                 objectHealth = gameObject.transform.root.GetComponent<Health>();
-                lastHealth = objectHealth.CurrentHealth;
+                if (objectHealth != null)
+                {
+                    lastHealth = objectHealth.CurrentHealth;
+                }
             }
             // Target moving more than 5 units picks a new circle point.
             IsTargetMoving();
@@ -187,9 +190,8 @@ namespace BehaviorDesigner.Runtime.Tasks.Movement
             angle = Vector3.Angle(transform.position, target.Value.transform.position);
             float sign = Mathf.Sign(Vector3.Dot(transform.position, perp));
             float transformAngle = sign * angle;
-            // The signed angle in degrees is clamped to 0..1, so any angle of at least one degree
-            // starts at the same point as a full turn.
-            angle = Mathf.Clamp(transformAngle, 0.0f, 1.0f);
+            // The signed angle in degrees becomes a fraction of a full circle from 0 to 1.
+            angle = (transformAngle + 360f) % 360f / 360f;
 
             timesAnglesChanged += 1;
             startAngle = false;
@@ -221,7 +223,12 @@ namespace BehaviorDesigner.Runtime.Tasks.Movement
             {
                 if (CircleOnInterval.Value)
                 {
-                    StartCoroutine(Reset(Interval.Value));
+                    // While a move's Reset is pending hasMoved is true, and that Reset picks the
+                    // next point.
+                    if (!hasMoved)
+                    {
+                        StartCoroutine(Reset(Interval.Value));
+                    }
                     hasMoved = true;
                 }
                 else
