@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-// Jobs 1-4: aircraft flight, its weapon tasks, BombDrop and HomingMissileDrop.
+// Aircraft flight, its weapon tasks, BombDrop and HomingMissileDrop.
 public class AircraftTests : SceneTest
 {
     static Transform At(string name, Vector3 position)

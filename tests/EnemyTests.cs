@@ -6,7 +6,7 @@ using Xunit;
 using Object = UnityEngine.Object;
 using Random = UnityEngine.Random;
 
-// Jobs 5-9: enemy spawn and stats, convoys and allies, EndlessAI, EnemyShip steering, EnemyFireable.
+// Enemy spawn and stats, convoys and allies, EndlessAI, EnemyShip steering, EnemyFireable.
 public class EnemyTests : SceneTest
 {
     static T Spawn<T>(int difficulty, Vector3 position) where T : Enemy

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using ZenmerexGames.ShipSystem;
 
-/// <summary>Jobs 13-14: the gun turret, health and death.</summary>
+/// <summary>The gun turret, health and death.</summary>
 public class GunAndHealthTests : SceneTest
 {
     static Gun MakeGun(float startY)

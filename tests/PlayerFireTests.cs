@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 10-12: the player's guns, the ground turret and the specials.</summary>
+/// <summary>The player's guns, the ground turret and the specials.</summary>
 public class PlayerFireTests : SceneTest
 {
     static PlayerFireable[] Spawn()

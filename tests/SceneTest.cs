@@ -30,6 +30,6 @@ public abstract class SceneTest : IDisposable
 
     protected static void Seconds(float seconds)
     {
-        Frames((int)Math.Ceiling(seconds / 0.02f));
+        Frames((int)Math.Ceiling(seconds / Time.deltaTime));
     }
 }
