@@ -77,7 +77,7 @@ public class Gun : MonoBehaviour {
                 EventManager.OnTargetLocked += EventManager_OnTargetLocked;
             }
         }
-        //Pitching can only be true if the game is barrelled
+        //Pitching can only be true if the gun is barrelled
         if(Barrel == null) {
             CanPitch = false;
         }
@@ -100,7 +100,7 @@ public class Gun : MonoBehaviour {
 
     void EventManager_OnTargetLocked(Transform target) {
         //Don't assign target is there isn't a target
-        canRotate = !(target != null);
+        canRotate = target == null;
         lockedTarget = target;
         if(target == null) {
             desiredY = transform.localEulerAngles.y;
@@ -110,11 +110,11 @@ public class Gun : MonoBehaviour {
         }
     }
 
-    private void EventManager_OnCameraPitchChanged(float item) {
+    private void EventManager_OnCameraPitchChanged(float pitch) {
         if(CanPitch && PitchLimit != Vector2.zero) {
             // Maps camera pitch into a 0–1 blend across PitchLimit, e.g. a pitch of 0 gives 0.5,
             // the middle of the range.
-            DoPitch(-item / 15f + 0.5f);
+            DoPitch(-pitch / 15f + 0.5f);
         }
     }
 
@@ -267,8 +267,7 @@ public class Gun : MonoBehaviour {
                 if(!parent) {
                     parent = transform.root;
                 }
-                float desiredY = angle - parent.eulerAngles.y;
-                this.desiredY = desiredY;
+                desiredY = angle - parent.eulerAngles.y;
                 canAttackAngle = true;
             }
         } else {
@@ -292,12 +291,11 @@ public class Gun : MonoBehaviour {
                 this.desiredY = euler.y;
                 this.desiredX = euler.x;
             } else {
-                var desiredY = euler.y - parent.eulerAngles.y;
                 //Attack angle x is the dot of up and direction
                 float desiredX = Mathf.Asin(Vector3.Dot(transform.forward, rotation * Vector3.up)) * Mathf.Rad2Deg;
                 this.desiredX = Mathf.Clamp(desiredX, MinYaw, MaxYaw);
 
-                this.desiredY = desiredY;
+                this.desiredY = euler.y - parent.eulerAngles.y;
             }
             canAttackAngle = true;
         } else {
@@ -305,7 +303,7 @@ public class Gun : MonoBehaviour {
         }
         // The gun counts as aimed when its current forward is within about 18 degrees of the
         // requested direction (dot over 0.95), not when it has finished turning.
-        return Vector3.Dot(rotation * Vector3.forward, (transform.forward)) > 0.95f ? true : false;
+        return Vector3.Dot(rotation * Vector3.forward, transform.forward) > 0.95f;
     }
 
     /// <summary>
