@@ -53,10 +53,9 @@ public class Enemy : CharacterShip
 
     protected override GameObject GetGunForSlot(SlotType slot, bool controllable)
     {
-        GameObject mainGunGO = null;
         // Every slot gets the first upgrade gun of the first gun slot, so playerData must have at
         // least one slot.
-        mainGunGO = Singleton<Database>.Instance.GetGun(playerData.GunSlots[0].UpgradeGunNames[0]).Prefab;        
+        GameObject mainGunGO = Singleton<Database>.Instance.GetGun(playerData.GunSlots[0].UpgradeGunNames[0]).Prefab;        
         return mainGunGO;
     }
 
@@ -82,16 +81,16 @@ public class Enemy : CharacterShip
                 type = ProjectileType.FlakCannon;
                 break;
             case SlotType.JPMainGunsA1:
-                type = ProjectileType.FlakCannon; ;
+                type = ProjectileType.FlakCannon;
                 break;
             case SlotType.JPSideGunsB2:
-                type = ProjectileType.FlakCannon; ;
+                type = ProjectileType.FlakCannon;
                 break;
             case SlotType.JPSideGunsC:
-                type = ProjectileType.FlakCannon; ;
+                type = ProjectileType.FlakCannon;
                 break;
             case SlotType.JPSideGunsD:
-                type = ProjectileType.FlakCannon; ;
+                type = ProjectileType.FlakCannon;
                 break;
             default:
                 break;
