@@ -8,22 +8,22 @@ using BehaviorDesigner.Runtime;
 [TaskCategory("WarShip/AirCraft/Weaponry")]
 public class AirCraftFire : Action {
 
-    IFireLoad fl;
+    IFireLoad fireLoad;
 
     public SharedTransform Target = null;
 
     public override void OnAwake()
     {
-        fl = gameObject.GetComponent<IFireLoad>();
+        fireLoad = gameObject.GetComponent<IFireLoad>();
     }
 
 	public override TaskStatus OnUpdate()
     {
 
-        if (fl != null)
+        if (fireLoad != null)
         {
             // Success only means the request was made; Use ignores it while firing or reloading.
-            fl.Use(Target.Value);
+            fireLoad.Use(Target.Value);
             return TaskStatus.Success;
         }
 

@@ -27,18 +27,18 @@ public class DevTestCheat : MonoBehaviour
     {
         // Find throws nothing on a missing object, but GetComponent on null does; the scene needs
         // an object named "SceneManager".
-        var mLevelManger = GameObject.Find("SceneManager").GetComponent<LevelManager>();
+        var levelManager = GameObject.Find("SceneManager").GetComponent<LevelManager>();
 
-        var _DifficultyToUnlocked = new List<int>();
+        var difficultyUnlocked = new List<int>();
 
         // unlock all normal missions
         for (var idx = 0; idx < 25; ++idx)
         {
-            _DifficultyToUnlocked.Add((int)DifficultyLevel.Normal);
+            difficultyUnlocked.Add((int)DifficultyLevel.Normal);
         }
 
-        string temp = WelbeVel.Serialize.SerializeToString.XmlSerializeToString(_DifficultyToUnlocked);
+        string serialized = WelbeVel.Serialize.SerializeToString.XmlSerializeToString(difficultyUnlocked);
 
-        PlayerPrefs.SetString("DifficultyUnlocked", temp);
+        PlayerPrefs.SetString("DifficultyUnlocked", serialized);
     }
 }

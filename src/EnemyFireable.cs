@@ -40,10 +40,10 @@ public class EnemyFireable : Fireable {
 
         // A difficulty set earlier through SetDifficulty is kept when the scene setting is lower,
         // so the stronger of the two wins.
-        DifficultyType index = (DifficultyType)Singleton<LoadInScenes>.Instance.Difficulty;
-        //Only update difficulty if the index is higher than current difficulty
-        if(index > difficulty) {
-            difficulty = index;
+        DifficultyType sceneDifficulty = (DifficultyType)Singleton<LoadInScenes>.Instance.Difficulty;
+        //Only update difficulty if the scene difficulty is higher than current difficulty
+        if(sceneDifficulty > difficulty) {
+            difficulty = sceneDifficulty;
         }
 
         // Only Hard and Veteran listen for player registration, because only they need the

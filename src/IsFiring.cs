@@ -9,15 +9,15 @@ using BehaviorDesigner.Runtime;
 public class IsFiring : Conditional
 {
 
-    IFireLoad fl;
+    IFireLoad fireLoad;
 
     public override void OnAwake()
     {
-        fl = gameObject.GetComponent<IFireLoad>();
+        fireLoad = gameObject.GetComponent<IFireLoad>();
     }
 
     public override TaskStatus OnUpdate()
     {
-        return fl.IsFiring ? TaskStatus.Success : TaskStatus.Failure;
+        return fireLoad.IsFiring ? TaskStatus.Success : TaskStatus.Failure;
     }
 }

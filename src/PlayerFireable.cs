@@ -187,10 +187,10 @@ public class PlayerFireable : Fireable
         float targetSpeed = curTargetTank.VehicleController.speed;
 
         float distance = Vector3.Distance(curTarget.transform.position, transform.position);
-        float eta = 150;
-        float etaMoveAmount = distance / eta;
+        float fireVelocity = 150;
+        float eta = distance / fireVelocity;
 
-        Vector3 projectedPos = curTarget.transform.position + (targetSpeed * etaMoveAmount * 1.5f * curTargetDirection);
+        Vector3 projectedPos = curTarget.transform.position + (targetSpeed * eta * 1.5f * curTargetDirection);
         return projectedPos;
     }
 

@@ -154,14 +154,14 @@ public class PlayerShipData : ShipDataObject
     {
         // Array.Find throws when GunModifiers is null; an empty array just falls through to the
         // default below.
-        GunSlotTypeModifier GSTM = Array.Find(GunModifiers, a => a.SlotType == slotType);
+        GunSlotTypeModifier modifier = Array.Find(GunModifiers, a => a.SlotType == slotType);
 
-        if (GSTM == null)
+        if (modifier == null)
         {
             return new GunSlotTypeModifier();
         }
 
-        return GSTM;
+        return modifier;
     }
 
     #endregion

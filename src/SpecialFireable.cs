@@ -51,10 +51,10 @@ public class SpecialFireable : Fireable
         {
             case SpecialType.Torpedo:
                 var cam = Camera.main.transform;
-                var camft = Camera.main.transform.forward;
+                var camForward = cam.forward;
 
                 // Camera forward flattened onto the ground plane so torpedoes run level.
-                Vector3 planeFlat = new Vector3(camft.x, 0, camft.z).normalized;
+                Vector3 planeFlat = new Vector3(camForward.x, 0, camForward.z).normalized;
 
                 // Three torpedoes aim 750 units ahead, spread 50 units left and right of the
                 // centre shot.
@@ -78,21 +78,21 @@ public class SpecialFireable : Fireable
 
     protected override void SetLayer(GameObject go)
     {
-        string layerMask = "SpecialPower";
+        string layerName = "SpecialPower";
         switch (SpecialPowerType)
         {
             case SpecialType.Torpedo:
-                layerMask = "SpecialPower";
+                layerName = "SpecialPower";
                 break;
             case SpecialType.Airstrike:
-                layerMask = "SpecialPower";
+                layerName = "SpecialPower";
                 break;
             case SpecialType.Missile:
                 // Missiles use the EnemyDetection layer, unlike the other specials.
-                layerMask = "EnemyDetection";
+                layerName = "EnemyDetection";
                 break;
         }
-        UtilityFunctions.SetLayerRecursively(go, LayerMask.NameToLayer(layerMask));
+        UtilityFunctions.SetLayerRecursively(go, LayerMask.NameToLayer(layerName));
     }
 
     /// <summary>
