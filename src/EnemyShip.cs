@@ -49,16 +49,16 @@ public class EnemyShip : CharacterShip
         shipBrakeInput = 0;
         // Lateral desired velocity divided by 10 and clamped to -1..1, so 10 units per second
         // sideways means full steering.
-        shipSteeringInput = Mathf.Clamp(transform.InverseTransformDirection(Navigator.desiredVelocity).x / 10, -1, 1);
+        shipSteeringInput = Mathf.Clamp(desiredLocalVelocity.x / 10, -1, 1);
         if (desiredLocalVelocity.z > 0)
         {
             // Throttle and brake are forward speed minus sideways speed, clamped to 0..1, so sharp
             // turns give less drive.
-            shipThrottleInput = Mathf.Clamp(Mathf.Abs(transform.InverseTransformDirection(Navigator.desiredVelocity).z) - Mathf.Abs(transform.InverseTransformDirection(Navigator.desiredVelocity).x), 0, 1);
+            shipThrottleInput = Mathf.Clamp(Mathf.Abs(desiredLocalVelocity.z) - Mathf.Abs(desiredLocalVelocity.x), 0, 1);
         }
         else
         {
-            shipBrakeInput = Mathf.Clamp(Mathf.Abs(transform.InverseTransformDirection(Navigator.desiredVelocity).z) - Mathf.Abs(transform.InverseTransformDirection(Navigator.desiredVelocity).x), 0, 1);
+            shipBrakeInput = Mathf.Clamp(Mathf.Abs(desiredLocalVelocity.z) - Mathf.Abs(desiredLocalVelocity.x), 0, 1);
         }
 
         if (desiredLocalVelocity.x != currentRotation)
